@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class GoToDemeScene : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Loads on the first frame; the scene must be in the build settings.
+        SceneManager.LoadScene("DemoScene");
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Interface;
+
+public class IMouseInput : IManageInput
+{
+
+    public void CheckInput()
+    {
+    }
+
+    public void InputDetected()
+    {
+    }
+}
