@@ -7,6 +7,6 @@ public class GoToDemeScene : MonoBehaviour
     void Start()
     {
         // Loads on the first frame; the scene must be in the build settings.
-        SceneManager.LoadScene("DemoScene");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("DemoScene");
     }
 }

@@ -12,8 +12,8 @@ public class IapManager : MonoBehaviour, IStoreListener
     private bool checkReceipt;
     private PercentTracker percentTracker;
     
-    private string receiptUrl = "https://api.receipts.example/v3/receipt/validation";
-    private string receiptDevUrl = "https://adev.receipts.example/v3/receipt/validation";
+    private string receiptUrl = System.Environment.GetEnvironmentVariable("RECEIPT_URL") ?? "https://api.receipts.example/v3/receipt/validation";
+    private string receiptDevUrl = System.Environment.GetEnvironmentVariable("RECEIPT_DEV_URL") ?? "https://adev.receipts.example/v3/receipt/validation";
     private string gameID = "";
     private string uuid = "0000";
 

@@ -12,6 +12,11 @@ namespace Percent
     {
         public UnityEngine.Events.UnityEvent onMessageReceive;
         private String message;
+
+        void Awake()
+        {
+            onMessageReceive.AddListener(request);
+        }
         /// <summary>
         /// The message is stored before the event fires, so a request made from a listener includes
         /// it.

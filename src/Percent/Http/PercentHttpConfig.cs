@@ -13,7 +13,7 @@ namespace Percent.Http
         /// serves price, payment and playable. A segment is only meaningful by its position in the
         /// path. These are static readonly, not const, so they cannot be switch case labels.
         /// </summary>
-        internal static readonly string HOST = "https://api.studio.example";
+        internal static readonly string HOST = System.Environment.GetEnvironmentVariable("PERCENT_HOST") ?? "https://api.studio.example";
         /// <summary>
         /// Separators for assembling URLs. For example, GET_REQ_V3, SLASH and
         /// REQ_RESOURCE_PROMOTION_TYPE_VIDEO concatenate to "/v3/v", and QUERY_STRING,

@@ -1,0 +1,6 @@
+public interface IBall
+{
+    void Fire();
+    void Settle();
+    void Disable();
+}

@@ -1,0 +1,8 @@
+namespace Interface
+{
+    public interface IManageInput
+    {
+        void CheckInput();
+        void InputDetected();
+    }
+}

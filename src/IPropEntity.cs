@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPropEntity
+{
+    void OnCollision(Collision2D col);
+    void Destroy();
+}
