@@ -434,6 +434,7 @@ public class GameManager : MonoBehaviour
             isContinue = DataManager.Data.isContinue;
             GameTimer = DataManager.Data.Timer;
             Score = DataManager.Data.Score;
+            ScoreText.text = Score + "\nScore";
             CircleCount = DataManager.Data.CircleCount;
             LoadSaveGame(DataManager.Data.Circles);
             DamageText.text = CircleCount + "";

@@ -306,6 +306,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            foreach (var b in Live<Behaviour>().Where(b => b.awoken)) Call(b, "OnApplicationQuit");
             foreach (var g in objects.ToList()) { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); }
             objects.Clear(); routines.Clear(); doomed.Clear(); scenes.Clear(); Physics2D.contacts.Clear();
             sceneName = pendingScene = null;
