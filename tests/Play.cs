@@ -52,8 +52,9 @@ public abstract class Play : IDisposable
     /// <summary>The Game scene after its intro: the first ball is in the cannon.</summary>
     protected GameManager StartGame()
     {
-        Load("Game");
-        Do("wait 1.2");
+        Load("Title");
+        Do("tap SceneManager PlayTitleGameStartAnimation");
+        Do("wait 1.8");
         return GameManager.Instance;
     }
 
@@ -83,6 +84,36 @@ public abstract class Play : IDisposable
 
     /// <summary>Fires the ball in the cannon with the given drag (screen pixels, downwards).</summary>
     protected void Fire(float dx, float dy) => Do($"drag 540 600 {540 + dx} {600 - dy}");
+
+    protected static Ball TheBall => All<Ball>().Single();
+
+    /// <summary>Puts the fired ball at a place in the box with a velocity.</summary>
+    protected static void Throw(float x, float y, float vx, float vy)
+    {
+        TheBall.transform.position = new Vector3(x, y, 0);
+        TheBall.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, vy);
+    }
+
+    protected static Data.CircleData SavedCircle(float x, float y, float scale, int count)
+    {
+        var c = (Data.CircleData)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(Data.CircleData));
+        c.Position = new Vector3(x, y, 0);
+        c.Scale = new Vector3(scale, scale, 1);
+        c.Count = count;
+        c.color = Color.red;
+        c.Rotation = Quaternion.identity;
+        return c;
+    }
+
+    /// <summary>A saved game in progress with these circles.</summary>
+    protected void SaveGame(int score, int circleCount, params Data.CircleData[] circles) => Save(d =>
+    {
+        d.isInGame = true;
+        d.ShowTutorial = true;
+        d.Score = score;
+        d.CircleCount = circleCount;
+        d.Circles.AddRange(circles);
+    });
 
     public void Dispose()
     {
