@@ -14,6 +14,8 @@ using Xunit;
 /// <summary>Each test is a fresh start of the game: its own data folder, the host's scenes, the log captured.</summary>
 public abstract class Play : IDisposable
 {
+    /// <summary>Every outside address points at this one local listener (HOST is read once per process).</summary>
+    protected static readonly Listener Server = new Listener();
     readonly StringWriter log = new StringWriter();
     readonly TextWriter console = Console.Out;
     protected readonly string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -21,7 +23,9 @@ public abstract class Play : IDisposable
     protected Play()
     {
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
-        Environment.SetEnvironmentVariable("PERCENT_HOST", "http://127.0.0.1:9");
+        Environment.SetEnvironmentVariable("PERCENT_HOST", Server.Url);
+        Environment.SetEnvironmentVariable("RECEIPT_URL", Server.Url + "/v3/receipt/validation");
+        Server.Clear();
         Environment.SetEnvironmentVariable("ADS_NO_FILL", null);
         Environment.SetEnvironmentVariable("PERCENT_REGION", null);
         Console.SetOut(log);
@@ -154,5 +158,7 @@ public sealed class Listener : IDisposable
     }
 
     public int Count { get { lock (Requests) return Requests.Count; } }
+    public string[] Urls { get { lock (Requests) return Requests.Select(r => r.url).ToArray(); } }
+    public void Clear() { lock (Requests) Requests.Clear(); Answer = ""; }
     public void Dispose() => http.Close();
 }

@@ -1,4 +1,5 @@
-// Stand-in for Boomlagoon.JSON: Parse and GetString, handed on to Newtonsoft.Json.
+// Stand-in for Boomlagoon.JSON: Parse and GetString, handed on to Newtonsoft.Json. GetString returns a
+// string value with its escapes, as IapManager's JsEval expects.
 using Newtonsoft.Json.Linq;
 
 namespace Boomlagoon.JSON
@@ -15,6 +16,12 @@ namespace Boomlagoon.JSON
             catch (Newtonsoft.Json.JsonException) { return null; }
         }
 
-        public string GetString(string key) => json[key]?.Type == JTokenType.String ? (string)json[key] : null;
+        /// <summary>The string as it stands in the text, its escapes kept: callers remove them.</summary>
+        public string GetString(string key)
+        {
+            if (json[key]?.Type != JTokenType.String) return null;
+            string quoted = Newtonsoft.Json.JsonConvert.ToString((string)json[key]);
+            return quoted.Substring(1, quoted.Length - 2);
+        }
     }
 }
