@@ -31,6 +31,8 @@ public static class Program
             Console.WriteLine("> " + line);
             Run(line);
         }
+        // Requests still on their way get a few seconds to arrive before the program ends.
+        for (int i = 0; i < 500 && EngineHost.Requesting; i++) System.Threading.Thread.Sleep(10);
     }
 
     public static void Run(string line)

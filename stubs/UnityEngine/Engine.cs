@@ -338,5 +338,7 @@ namespace UnityEngine
         public static void Mouse(bool held, Vector3 position) => Input.SetMouse(held, position);
         public static void Key(KeyCode key) => Input.keys.Add(key);
         public static void Reset() => Engine.Reset();
+        /// <summary>Whether a WWW request is still on its way.</summary>
+        public static bool Requesting => WWW.pending > 0;
     }
 }

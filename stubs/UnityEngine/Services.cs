@@ -117,6 +117,7 @@ namespace UnityEngine
     public class WWW : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        internal static int pending;
         readonly Task<string> request;
         string text_ = "";
         public string url { get; }
@@ -132,6 +133,7 @@ namespace UnityEngine
                 return;
             }
             Debug.Log((form == null ? "WWW GET " : "WWW POST ") + url);
+            System.Threading.Interlocked.Increment(ref pending);
             request = Send(url, form);
         }
 
@@ -147,6 +149,10 @@ namespace UnityEngine
                 error = e.Message;
                 Debug.Log("WWW error " + url + ": " + e.Message);
                 return "";
+            }
+            finally
+            {
+                System.Threading.Interlocked.Decrement(ref pending);
             }
         }
 
