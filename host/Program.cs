@@ -110,6 +110,8 @@ public static class Program
             Console.WriteLine($"image {i.name}: {i.sprite.name}");
         Console.WriteLine("sprites shown: " + string.Join(", ", EngineHost.Shown<SpriteRenderer>()
             .Where(s => s.enabled && s.GetComponent<Circle>() == null && s.GetComponent<Ball>() == null).Select(s => s.name).Distinct()));
+        foreach (var slider in EngineHost.Shown<Slider>())
+            Console.WriteLine($"slider {slider.name}: {slider.value:0.###}");
         foreach (var ball in EngineHost.Shown<Ball>())
             Console.WriteLine($"ball at {ball.transform.position} velocity {ball.GetComponent<Rigidbody2D>().velocity}");
         foreach (var circle in EngineHost.Shown<Circle>())
