@@ -9,22 +9,22 @@ namespace Percent.Event
     {
         public void trigger()
         {
-            sendGETRequest(getUrl(PercentHttpConfig.REQ_RESOURCE_ACCESS).getUrl(), false);
+            sendGETRequest(logRequest(PercentHttpConfig.REQ_RESOURCE_ACCESS).getUrl(), false);
         }
 
         public void triggerInAppPurchase(string productId)
         {
-            Parameter param = getUrl(PercentHttpConfig.REQ_RESOURCE_PAYMENT);
+            Parameter param = logRequest(PercentHttpConfig.REQ_RESOURCE_PAYMENT);
             param.addParamater(PercentHttpConfig.REQ_RESOURCE_ID, productId);
             sendGETRequest(param.getUrl(), false);
         }
 
         public void triggerSeeAdsReward()
         {
-            sendGETRequest(getUrl(PercentHttpConfig.REQ_RESOURCE_AD).getUrl(), false);
+            sendGETRequest(logRequest(PercentHttpConfig.REQ_RESOURCE_AD).getUrl(), false);
         }
 
-        private Parameter getUrl(string resource)
+        private Parameter logRequest(string resource)
         {
             string basicUrl = resolve(PercentHttpConfig.GET_REQ_LOG);
             addResource(ref basicUrl, Config.GAME_ID);
