@@ -267,7 +267,6 @@ namespace UnityEngine
         internal static void Frame()
         {
             frameCount++;
-            Time.unscaledDeltaTime = EngineHost.FrameTime;
             Time.realtimeSinceStartup += EngineHost.FrameTime;
             Time.deltaTime = EngineHost.FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;

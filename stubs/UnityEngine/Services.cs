@@ -13,8 +13,8 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { Android, IPhonePlayer, OSXEditor, OSXPlayer, WindowsEditor, LinuxPlayer }
-    public enum KeyCode { None, Escape, R, Space, Return }
+    public enum RuntimePlatform { Android, IPhonePlayer, OSXEditor, OSXPlayer }
+    public enum KeyCode { Escape, R }
 
     public static class Application
     {
@@ -47,7 +47,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale = 1;
-        public static float deltaTime, unscaledDeltaTime, time, realtimeSinceStartup;
+        public static float deltaTime, time, realtimeSinceStartup;
         public static float fixedDeltaTime = 0.02f;
     }
 
@@ -70,7 +70,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
         public static Touch GetTouch(int index) => new Touch { fingerId = index };
     }
@@ -120,12 +119,10 @@ namespace UnityEngine
         internal static int pending;
         readonly Task<string> request;
         string text_ = "";
-        public string url { get; }
         public string error { get; private set; }
 
         public WWW(string url, WWWForm form = null)
         {
-            this.url = url;
             if (url.StartsWith("file://"))
             {
                 string path = url.Substring("file://".Length);
