@@ -102,6 +102,12 @@ namespace UnityEngine
             if (b.enabled && b.gameObject.activeInHierarchy) { Call(b, "OnEnable"); b.Enabled(); }
         }
 
+        static void Awaken(IEnumerable<GameObject> created)
+        {
+            foreach (var g in created.ToList())
+                foreach (var c in g.components.ToList()) if (g.activeInHierarchy) Awaken(c);
+        }
+
         internal static void ActiveChanged(GameObject g, bool active)
         {
             if (loading) return;
@@ -202,9 +208,7 @@ namespace UnityEngine
                 Remap(c, map);
             copy.name = src.name + "(Clone)";
             if (parent != null) copy.transform.SetParent(parent, false);
-            if (!loading)
-                foreach (var g in Tree(copy, true).ToList())
-                    foreach (var c in g.components.ToList()) if (g.activeInHierarchy) Awaken(c);
+            if (!loading) Awaken(Tree(copy, true));
             return (T)map[original];
         }
 
@@ -298,8 +302,7 @@ namespace UnityEngine
             loading = true;
             try { scenes[name](); } finally { loading = false; }
             sceneName = name;
-            foreach (var g in objects.ToList())
-                foreach (var c in g.components.ToList()) if (g.activeInHierarchy) Awaken(c);
+            Awaken(objects);
             Flush();
         }
 
