@@ -99,7 +99,7 @@ public class GameTests : Play
     {
         Fire(0, 200);
         Throw(0, -2.8f, 0, -4);
-        Do("wait 0.1");
+        Do("wait 0.15");
     }
 
     [Fact]
@@ -181,6 +181,14 @@ public class GameTests : Play
         Fire(0, 200);
         Do("wait 0.1");
         Assert.Equal(1, DataManager.Data.Gold);
+        Assert.Empty(All<Gold>());
+
+        // An aimed shot: the ball overlaps the gold when it is fired, and takes it.
+        Do("wait 6");
+        Do("tap GameManager CreateGold");
+        Fire(160, 200);
+        Do("wait 0.1");
+        Assert.Equal(2, DataManager.Data.Gold);
         Assert.Empty(All<Gold>());
     }
 

@@ -161,14 +161,9 @@ namespace UnityEngine
             return true;
         }
 
+        // As the engine does: contacts are found where the bodies stand at the start of the step, then they move.
         internal static void Step(float dt)
         {
-            foreach (var body in Engine.Live<Rigidbody2D>().Where(b => !b.isKinematic))
-            {
-                body.velocity += gravity * body.gravityScale * dt;
-                body.velocity *= 1 / (1 + body.drag * dt);
-                if (body.velocity.magnitude > 0) body.transform.position += (Vector3)(body.velocity * dt);
-            }
             var colliders = Colliders();
             var now = new HashSet<(Collider2D, Collider2D, bool)>();
             var messages = new List<(GameObject, string, object)>();
@@ -199,6 +194,12 @@ namespace UnityEngine
                         messages.Add((b.gameObject, "OnCollisionEnter2D", new Collision2D { collider = a, contacts = new[] { new ContactPoint2D { point = point, normal = -n } } }));
                     }
                 }
+            foreach (var body in Engine.Live<Rigidbody2D>().Where(b => !b.isKinematic))
+            {
+                body.velocity += gravity * body.gravityScale * dt;
+                body.velocity *= 1 / (1 + body.drag * dt);
+                if (body.velocity.magnitude > 0) body.transform.position += (Vector3)(body.velocity * dt);
+            }
             foreach (var (a, b, trigger) in contacts.Except(now).ToList())
                 if (trigger && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
                 {
