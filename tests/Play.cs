@@ -78,11 +78,12 @@ public abstract class Play : IDisposable
 
     protected Data Saved() => JsonUtility.FromJson<Data>(File.ReadAllText(Path.Combine(dir, "data.json")));
 
-    /// <summary>Runs frames until the condition holds (requests answer on other threads).</summary>
+    /// <summary>Runs frames until the condition holds (requests answer on other threads), at about real
+    /// time, so that the game's request time-outs give a slow local answer as long as they mean to.</summary>
     protected static void Until(Func<bool> condition)
     {
         var end = DateTime.UtcNow.AddSeconds(10);
-        while (!condition() && DateTime.UtcNow < end) { EngineHost.Frame(); Thread.Sleep(2); }
+        while (!condition() && DateTime.UtcNow < end) { EngineHost.Frame(); Thread.Sleep(20); }
         Assert.True(condition());
     }
 

@@ -160,8 +160,9 @@ public class ServiceTests : Play
         tracker.triggerInAppPurchase("remove_ads");
         tracker.triggerSeeAdsReward();
         string log = $"/v3/l/96574604/{uuid}/";
-        Until(() => Server.Count == 3);
-        Assert.Equal(new[] { log + "a", log + "ad", log + "p?rid=remove_ads" }, Server.Urls.OrderBy(u => u));
+        // Only this install's requests: another test's start-up log may still arrive.
+        Until(() => Server.Urls.Count(u => u.StartsWith(log)) == 3);
+        Assert.Equal(new[] { log + "a", log + "ad", log + "p?rid=remove_ads" }, Server.Urls.Where(u => u.StartsWith(log)).OrderBy(u => u));
 
         Restart();
         Assert.Equal(uuid, UUIDLoader.uuid);
