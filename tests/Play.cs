@@ -158,7 +158,6 @@ public sealed class Listener : IDisposable
         }) { IsBackground = true }.Start();
     }
 
-    public int Count { get { lock (Requests) return Requests.Count; } }
     public string[] Urls { get { lock (Requests) return Requests.Select(r => r.url).ToArray(); } }
     public void Clear() { lock (Requests) Requests.Clear(); Answer = ""; }
     public void Dispose() => http.Close();

@@ -161,8 +161,9 @@ public class ServiceTests : Play
         tracker.triggerSeeAdsReward();
         string log = $"/v3/l/96574604/{uuid}/";
         // Only this install's requests: another test's start-up log may still arrive.
-        Until(() => Server.Urls.Count(u => u.StartsWith(log)) == 3);
-        Assert.Equal(new[] { log + "a", log + "ad", log + "p?rid=remove_ads" }, Server.Urls.Where(u => u.StartsWith(log)).OrderBy(u => u));
+        string[] Sent() => Server.Urls.Where(u => u.StartsWith(log)).OrderBy(u => u).ToArray();
+        Until(() => Sent().Length == 3);
+        Assert.Equal(new[] { log + "a", log + "ad", log + "p?rid=remove_ads" }, Sent());
 
         Restart();
         Assert.Equal(uuid, UUIDLoader.uuid);
