@@ -52,6 +52,10 @@ public class SceneManager : MonoBehaviour
                     }
                 });
             }
+            else
+            {
+                CanvasCover.Instance.DisableCanvas();
+            }
         });
     }
 
