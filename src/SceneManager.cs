@@ -102,11 +102,11 @@ public class SceneManager : MonoBehaviour
 
     public void GoLeaderBoardScene() {
         MoPubAdManager.Instance.HideBanner();
-        Appsflyer.Instance.SendMessage_AppsFlyer("ADS", "Watch_IS");
-        Appsflyer.Instance.SendMessage_AppsFlyer("ADS", "Watch_AD");
         // The interstitial is requested before the scene changes; the ad manager is kept across
         // loads.
         if (DataManager.Data.ShowAds) {
+            Appsflyer.Instance.SendMessage_AppsFlyer("ADS", "Watch_IS");
+            Appsflyer.Instance.SendMessage_AppsFlyer("ADS", "Watch_AD");
             MoPubAdManager.Instance.ShowInterstitialAd();
         }
         UnityEngine.SceneManagement.SceneManager.LoadScene("LeaderBoard");
