@@ -94,6 +94,9 @@ public class MoPubAdManager : MonoBehaviour
 
     void OnEnable()
     {
+        // A second copy is enabled right after its Awake destroyed it; only the kept instance
+        // attaches the handlers and initializes the SDK.
+        if (sInstance != this) return;
         Debug.Log("mopubmanager instance is: " + MoPubManager.Instance);
         // Ads are loaded only after the SDK reports it is initialized. The handler is attached
         // before InitializeSdk so the event cannot be missed.

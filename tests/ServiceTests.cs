@@ -114,6 +114,8 @@ public class ServiceTests : Play
     public void RewardedVideoRunsTheCallbackOnTheRewardAndSendsItsEvents()
     {
         StartGame();
+        // A scene that holds a second manager: it destroys itself and attaches no handlers.
+        new GameObject("MoPubAdManager").AddComponent<MoPubAdManager>();
         int rewards = 0;
         for (int i = 0; i < 3; i++)
         {
@@ -124,6 +126,8 @@ public class ServiceTests : Play
         Assert.Equal(3, DataManager.Data.ContinueCount);
         Assert.Single(Regex.Matches(Log, "ADS/Watch_3time"));
         Assert.Contains("GoogleAnalytics: Game/_ADS/_RV/3", Log);
+        Assert.Single(Regex.Matches(Log, "MoPub: InitializeSdk"));
+        Assert.Equal(3, Regex.Matches(Log, "==reward received").Count);
         Until(() => Server.Urls.Count(u => u.EndsWith("/ad")) == 3);
     }
 
