@@ -298,7 +298,6 @@ public class MoPubAdManager : MonoBehaviour
             {
                 Appsflyer.Instance.SendMessage_AppsFlyer("ADS", "Watch_3time");
             }
-            Appsflyer.Instance.SendMessage_AppsFlyer("ADS", "Watch_AD");
             GoogleAnalyticsV3.getInstance().LogEvent("Game", "_ADS", "_RV", DataManager.Data.ContinueCount);
             Appsflyer.Instance.SendMessage_AppsFlyer("ADS", "Watch_RV");
             Appsflyer.Instance.SendMessage_AppsFlyer("ADS", "Watch_AD");
