@@ -12,9 +12,9 @@ public class QuitManager : MonoBehaviour
     
     [SerializeField] private SoundManager soundManager;
 
-    private void FixedUpdate()
+    private void LateUpdate()
     {
-        // The back key is read only on Android.
+        // The back key is read only on Android, once a frame, as key presses are.
         if (Application.platform == RuntimePlatform.Android)
         {
             if (Input.GetKeyDown(KeyCode.Escape))

@@ -100,6 +100,12 @@ public class TitleTests : Play
         Assert.False(popup.enabled);
         Do("key R");
         Assert.True(popup.enabled);
+
+        // A frame that holds two fixed steps reads the back key once.
+        Do("tap QuitManager OffPopup");
+        Time.fixedDeltaTime = 0.01f;
+        try { Do("key Escape"); } finally { Time.fixedDeltaTime = 0.02f; }
+        Assert.True(popup.enabled);
         Do("tap QuitManager Quit");
         Assert.Contains("Application.Quit", Log);
 
