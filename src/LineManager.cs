@@ -28,7 +28,8 @@ public class LineManager : MonoBehaviour
 
         RaycastHit2D hit = Physics2D.Raycast(gameObject.transform.position, Direction);
 
-        if (hit.collider != null && hit.transform.name != "Ball" && hit.transform.name != "TriggerBottom" && hit.transform.name != "TriggerInBox")
+        // A line set by SetLine keeps its end until ReleaseLine.
+        if (!IsInterfered && hit.collider != null && hit.transform.name != "Ball" && hit.transform.name != "TriggerBottom" && hit.transform.name != "TriggerInBox")
         {
             Positions[1] = hit.point;
         }

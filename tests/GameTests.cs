@@ -29,6 +29,15 @@ public class GameTests : Play
     public void DragDownAimsAndFiresWithClampedPowerAndShortOrUpwardDragsFireNothing()
     {
         StartGame();
+        var line = Find("Line").GetComponent<LineManager>();
+        line.SetLine(new Vector3(1, 2, 0));
+        EngineHost.Frame();
+        Vector3 set = Find("Focus").transform.position + new Vector3(1, 2, 0) - Find("Cannon").transform.position;
+        Assert.Equal(set, line.GetComponent<LineRenderer>().positions[1]);
+        line.ReleaseLine();
+        EngineHost.Frame();
+        Assert.NotEqual(set, line.GetComponent<LineRenderer>().positions[1]);
+
         Do("drag 540 600 540 560");
         Do("drag 540 600 540 800");
         Assert.Equal(Vector2.zero, TheBall.GetComponent<Rigidbody2D>().velocity);
