@@ -715,11 +715,12 @@ public class GameManager : MonoBehaviour
             {
                 Vector3 BallStartPosition = ball.transform.position;
                 BallStartPosition.z = -10;
-                step2 += Time.deltaTime * 2;
-                Vector3 newPosition = Vector3.MoveTowards(Camera.main.transform.position, CameraOriginPosition, step2);
-                newPosition.x = Mathf.Clamp(newPosition.x, -1.066f, 1.066f);
-                Camera.main.transform.position = newPosition;
             }
+            // The way back to the origin needs no ball, so it goes on when the ball is gone.
+            step2 += Time.deltaTime * 2;
+            Vector3 newPosition = Vector3.MoveTowards(Camera.main.transform.position, CameraOriginPosition, step2);
+            newPosition.x = Mathf.Clamp(newPosition.x, -1.066f, 1.066f);
+            Camera.main.transform.position = newPosition;
             yield return null;
         }
         Camera.main.transform.position = CameraOriginPosition;
