@@ -11,13 +11,13 @@ public class Circle : MonoBehaviour, ICircle, IPropEntity
     public int Score;
     [SerializeField] private int Count = 5;
 
-    private float b = 3;
+    private float upperBound = 3;
     [SerializeField] private TextMeshProUGUI Text;
     private float ScaleRadius;
     public bool FindDistance;
     bool IsSettled = false;
     bool hasCollision;
-    float a = 0;
+    float lowerBound = 0;
     public int SearchCount;
 
     [SerializeField]
@@ -56,7 +56,7 @@ public class Circle : MonoBehaviour, ICircle, IPropEntity
         //检查圆圈大小，直到和四周碰撞器接触后跳出 
         if (SearchCount < 40)
         {
-            ScaleRadius = (a + b) / 2;
+            ScaleRadius = (lowerBound + upperBound) / 2;
             transform.localScale = new Vector3(ScaleRadius, ScaleRadius, 1);
 
         }
@@ -91,20 +91,20 @@ public class Circle : MonoBehaviour, ICircle, IPropEntity
         //查找半径算法 二分法
         if (SearchCount < 40)
         {
-            float test = a;
-            float test2 = b;
+            float lastLowerBound = lowerBound;
+            float lastUpperBound = upperBound;
             if (hasCollision)
             {
-                b = ScaleRadius;
+                upperBound = ScaleRadius;
             }
             else
             {
-                a = ScaleRadius;
+                lowerBound = ScaleRadius;
             }
-            if (a == b)
+            if (lowerBound == upperBound)
             {
-                a = test;
-                b = test2;
+                lowerBound = lastLowerBound;
+                upperBound = lastUpperBound;
             }
             hasCollision = false;
             SearchCount++;
