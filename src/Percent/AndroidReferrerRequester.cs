@@ -41,7 +41,7 @@ namespace Percent
             HttpsClient.addResource(ref basicUrl, UUIDLoader.uuid);
             HttpsClient.addResource(ref basicUrl, PercentHttpConfig.REQ_RESOURCE_REFERRER);
             Parameter param = new Parameter(basicUrl);
-            param.addParamater("referrer", message);
+            param.addParameter("referrer", message);
             String url = param.getUrl();
             return url;
         }

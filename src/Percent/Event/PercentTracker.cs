@@ -15,7 +15,7 @@ namespace Percent.Event
         public void triggerInAppPurchase(string productId)
         {
             Parameter param = logRequest(PercentHttpConfig.REQ_RESOURCE_PAYMENT);
-            param.addParamater(PercentHttpConfig.REQ_RESOURCE_ID, productId);
+            param.addParameter(PercentHttpConfig.REQ_RESOURCE_ID, productId);
             sendGETRequest(param.getUrl(), false);
         }
 

@@ -16,7 +16,7 @@ namespace Percent.Http
             this.url = url;
         }
 
-        public void addParamater(string key, string value)
+        public void addParameter(string key, string value)
         {
             pairs.Add(UnityWebRequest.EscapeURL(key) + PercentHttpConfig.EQUAL + UnityWebRequest.EscapeURL(value ?? ""));
         }
