@@ -14,15 +14,15 @@ public class ArrowManager : MonoBehaviour
     private bool isMouseDown;
     private Vector3 clickVector3;
     public Vector3 diffVector3;
-    private bool isFoucsMode;
-    private Vector3 lastPositon;
+    private bool isFocusMode;
+    private Vector3 lastPosition;
     bool DotsOpened = false;
     float PowerSpriteSize = 0;
     bool FirstPowerOpen = false;
 
     float dotsOpenTimer = 0;
 
-    private float direciton = 0.01f;
+    private float direction = 0.01f;
 
     void Start()
     {
@@ -48,7 +48,7 @@ public class ArrowManager : MonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             isMouseDown = false;
-            if (isFoucsMode && GameManager.Instance.IsReloaded)
+            if (isFocusMode && GameManager.Instance.IsReloaded)
             {
                 FindObjectOfType<Ball>().Fire();
             }
@@ -58,8 +58,8 @@ public class ArrowManager : MonoBehaviour
         if (isMouseDown && GameManager.Instance.IsReloaded)
         {
             Vector3 nowPosition = Input.mousePosition;
-            Vector3 diff = nowPosition - lastPositon;
-            lastPositon = nowPosition;
+            Vector3 diff = nowPosition - lastPosition;
+            lastPosition = nowPosition;
             if (diff.magnitude > 0.01f)
             {
                 diffVector3 = clickVector3 - Input.mousePosition;
@@ -82,7 +82,7 @@ public class ArrowManager : MonoBehaviour
                 }
                 else
                 {
-                    if (isFoucsMode)
+                    if (isFocusMode)
                     {
                         DisableFocusMode();
                     }
@@ -117,7 +117,7 @@ public class ArrowManager : MonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             isMouseDown = false;
-            if (isFoucsMode && GameManager.Instance.IsReloaded)
+            if (isFocusMode && GameManager.Instance.IsReloaded)
             {
                 FindObjectOfType<Ball>().Fire();
             }
@@ -140,31 +140,31 @@ public class ArrowManager : MonoBehaviour
 
     private void EnableFocusMode()
     {
-        if (!isFoucsMode)
+        if (!isFocusMode)
         {
             FindObjectOfType<Focus>().EnableAnimation();
             Debug.Log("FocusMode");
         }
         ArrowSprite.enabled = true;
-        isFoucsMode = true;
+        isFocusMode = true;
     }
 
     private void DisableFocusMode()
     {
-        if (isFoucsMode)
+        if (isFocusMode)
         {
             FindObjectOfType<Focus>().DisableAnimation();
         }
         dotsOpenTimer = 0;
         DotsOpened = false;
-        isFoucsMode = false;
+        isFocusMode = false;
         ArrowSprite.enabled = false;
         ArrowSprite.size = OriginArrowSpriteSize;
         DotsParent1.SetActive(false);
         DotsParent2.SetActive(false);
         DotsParent3.SetActive(false);
         PowerSpriteSize = 0;
-        direciton = 0.01f;
+        direction = 0.01f;
         FirstPowerOpen = false;
     }
 
@@ -179,12 +179,12 @@ public class ArrowManager : MonoBehaviour
         {
             if (!FirstPowerOpen)
             {
-                direciton = 0.15f;
-                PowerSpriteSize += direciton;
+                direction = 0.15f;
+                PowerSpriteSize += direction;
                 if (PowerSpriteSize >= 0.75f)
                 {
                     FirstPowerOpen = true;
-                    direciton = 0.01f;
+                    direction = 0.01f;
                     yield return new WaitForSeconds(0.4f);
                 }
                 yield return null;
@@ -193,15 +193,15 @@ public class ArrowManager : MonoBehaviour
             else
             {
 
-                PowerSpriteSize += direciton;
+                PowerSpriteSize += direction;
                 if (PowerSpriteSize >= 1.5f)
                 {
-                    direciton = -0.01f;
+                    direction = -0.01f;
                     yield return new WaitForSeconds(0.4f);
                 }
                 else if (PowerSpriteSize <= 0.75f)
                 {
-                    direciton = 0.01f;
+                    direction = 0.01f;
                     yield return new WaitForSeconds(0.4f);
                 }
 
@@ -270,16 +270,16 @@ public class ArrowManager : MonoBehaviour
     private void SetDotsPosition2()
     {
         int dotsCount = 0;
-        Vector3 reflectDiretion = new Vector3();
+        Vector3 reflectDirection = new Vector3();
         Vector3 reflectPosition = new Vector3();
-        Vector3 reflect2Diretion = new Vector3();
+        Vector3 reflect2Direction = new Vector3();
         Vector3 reflect2Position = new Vector3();
         Debug.DrawRay(transform.position, transform.up * 50, Color.gray);
         RaycastHit2D raycast1 = Physics2D.Raycast(transform.position, transform.up, Mathf.Infinity);
         if (raycast1)
         {
             Vector3 reflectV3 = Vector3.Reflect(transform.up, raycast1.normal);
-            reflectDiretion = reflectV3;
+            reflectDirection = reflectV3;
             reflectPosition = raycast1.point;
             dotsCount = 1;
             Debug.DrawRay(raycast1.point, reflectV3 * 100, Color.red);
@@ -287,7 +287,7 @@ public class ArrowManager : MonoBehaviour
             if (raycast2)
             {
                 reflectV3 = Vector3.Reflect(reflectV3, raycast2.normal);
-                reflect2Diretion = reflectV3;
+                reflect2Direction = reflectV3;
                 reflect2Position = raycast2.point;
                 dotsCount = 2;
                 Debug.DrawRay(raycast2.point, reflectV3 * 100, Color.green);
@@ -295,14 +295,14 @@ public class ArrowManager : MonoBehaviour
         }
 
         Debug.Log("HitCount:" + dotsCount);
-        Debug.Log("FirstHit:" + reflectDiretion);
+        Debug.Log("FirstHit:" + reflectDirection);
         Debug.Log("FirstHitPoint:" + reflectPosition);
-        Debug.Log("SecondHit:" + reflect2Diretion);
+        Debug.Log("SecondHit:" + reflect2Direction);
         Debug.Log("SecondHitPoint:" + reflect2Position);
 
         Vector3 first = diffVector3.normalized / 2;
-        Vector3 second = reflectDiretion.normalized / 2;
-        Vector3 third = reflect2Diretion.normalized / 2;
+        Vector3 second = reflectDirection.normalized / 2;
+        Vector3 third = reflect2Direction.normalized / 2;
         if (dotsCount >= 0)
         {
             Debug.Log("show 1");

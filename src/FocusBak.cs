@@ -3,7 +3,7 @@ using UnityEngine;
 public class FocusBak : MonoBehaviour
 {
     bool IsMouseDown;
-    bool isFoucsMode;
+    bool isFocusMode;
     // Update is called once per frame
     void Update()
     {

@@ -525,7 +525,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    int movemnet = 1;
+    int movement = 1;
 
 
 
@@ -575,11 +575,11 @@ public class GameManager : MonoBehaviour
         {
             if (PowerSlider.value == 0 || PowerSlider.value == 1)
             {
-                movemnet *= -1;
+                movement *= -1;
 
             }
 
-            PowerSlider.value += movemnet * Time.timeScale * 0.03f;
+            PowerSlider.value += movement * Time.timeScale * 0.03f;
             yield return null;
         }
     }

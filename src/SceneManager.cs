@@ -135,11 +135,11 @@ public class SceneManager : MonoBehaviour
         Application.OpenURL(url);
     }
 
-    public void EnableCanvas(GameObject obejct) {
-        obejct.SetActive(true);
+    public void EnableCanvas(GameObject canvas) {
+        canvas.SetActive(true);
     }
-    public void DisableCanvas(GameObject obejct) {
-        obejct.SetActive(false);
+    public void DisableCanvas(GameObject canvas) {
+        canvas.SetActive(false);
     }
 
 	/// <summary>
