@@ -155,7 +155,7 @@ public class GameManager : MonoBehaviour
         {
             return new Color(1, 1 - ((float)count * 10) / 255, 0);
         }
-        return new Color(1, 1 - (float)count / (float)(MaxCount), 0);
+        return new Color(1, 1 - (float)count / MaxCount, 0);
 
     }
     public void CreateParticleSoloColor(Vector3 position, Color color, float sizeMultiplier = 1)
@@ -362,7 +362,7 @@ public class GameManager : MonoBehaviour
 
                 circles[r] = circles[i];
                 circles[i] = random[i];
-                Debug.Log("add:" + random[i].transform.transform.name);
+                Debug.Log("add:" + random[i].transform.name);
             }
             Debug.Log("랜덤개수 " + Mathf.Ceil(circles.Length / 2f));
             Debug.Log(random.Length);
@@ -394,7 +394,7 @@ public class GameManager : MonoBehaviour
 
                 circles[r] = circles[i];
                 circles[i] = random[i];
-                Debug.Log("add:" + random[i].transform.transform.name);
+                Debug.Log("add:" + random[i].transform.name);
             }
             Debug.Log("랜덤개수 " + Mathf.Ceil(circles.Length / 2f));
             Debug.Log(random.Length);
@@ -566,7 +566,7 @@ public class GameManager : MonoBehaviour
         {
             StopCoroutine(SliderMovementCoroutine);
         }
-        PowerSlider.value =(float)(0.333);
+        PowerSlider.value = 0.333f;
     }
 
     public IEnumerator SliderMovement()
