@@ -42,8 +42,7 @@ namespace Percent
             HttpsClient.addResource(ref basicUrl, PercentHttpConfig.REQ_RESOURCE_REFERRER);
             Parameter param = new Parameter(basicUrl);
             param.addParameter("referrer", message);
-            String url = param.getUrl();
-            return url;
+            return param.getUrl();
         }
     }
 }
