@@ -213,7 +213,7 @@ public class Circle : MonoBehaviour, ICircle, IPropEntity
 
         if (CountScore)
         {
-            GameManager.Instance.CreateScoreText(transform.position, string.Concat(GameManager.Instance.GetComboScore()), color, transform.localScale.x * 20 / 3);
+            GameManager.Instance.CreateScoreText(transform.position, GameManager.Instance.GetComboScore() + "", color, transform.localScale.x * 20 / 3);
             GameManager.Instance.ScorePopIncrease();
         }
 
@@ -242,7 +242,7 @@ public class Circle : MonoBehaviour, ICircle, IPropEntity
     {
         if (Count > 0)
         {
-            Text.text = string.Concat(Count);
+            Text.text = Count + "";
         }
         else
         {
@@ -254,7 +254,7 @@ public class Circle : MonoBehaviour, ICircle, IPropEntity
     public void SetCount1()
     {
         Count = 1;
-        Text.text = string.Concat(Count);
+        Text.text = Count + "";
     }
 
     void Start()

@@ -35,7 +35,7 @@ public class CountDownTimer : MonoBehaviour
             timer -= Time.deltaTime;
             if (timer >= 5)
             {
-                TextCountdown.text = string.Concat(5);
+                TextCountdown.text = "5";
             }
             else if (TextCountdown.text != Mathf.Floor(timer + 1).ToString())
             {
@@ -46,7 +46,7 @@ public class CountDownTimer : MonoBehaviour
             {
                 HideOneMore();
                 StartCountdown = false;
-                TextCountdown.text = string.Concat(0);
+                TextCountdown.text = "0";
 
             }
         }
